@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using BelviNia.TJIOS;
 using UnityEngine;
 
@@ -86,13 +85,13 @@ public static class Program
     static void Status()
     {
         GameScene g = s.Game;
-        string line = $"angle={s.Ctrl.Cylinder.eulerAngles.y:0.#} ball={s.Ball.transform.position.y:0.00} score={GameManager.Score}"
-            + $" combo={Sphere.Combo} alive={Sphere.Bo_alive} gold={GameManager.Gold} skin={GameManager.CurrentBall} timeScale={Time.timeScale}"
-            + $" mask={g.BlackMask.activeSelf} rate={g.ratePanel.activeSelf} noad={g.noAdCG.gameObject.activeSelf}"
-            + $" revive={g.ReviveTran.localScale.x:0.##} restart={g.RestartTran.localScale.x:0.##}";
+        string line = $"angle={s.Ctrl.Cylinder.eulerAngles.y:0.#} ball={s.Ball.transform.position.y:0.00} score={GameManager.Score} combo={Sphere.Combo}"
+            + $" alive={Sphere.Bo_alive} gold={GameManager.Gold} skin={GameManager.CurrentBall} timeScale={Time.timeScale} mask={g.BlackMask.activeSelf}"
+            + $" rate={g.ratePanel.activeSelf} noad={g.noAdCG.gameObject.activeSelf} revive={g.ReviveTran.localScale.x:0.##} restart={g.RestartTran.localScale.x:0.##}";
         if (s.Shop.gameObject.activeSelf)
         {
-            line += " | cells:" + string.Concat(s.Shop.skinList.Select((c, i) => $" {i}{(c.GetComponent<SkinItem>().lockImage.gameObject.activeSelf ? "L" : "")}{(c.GetComponent<SkinItem>().selectImage.gameObject.activeSelf ? "*" : "")}"));
+            line += " | cells:" + string.Concat(s.Shop.skinList.Select(c => c.GetComponent<SkinItem>()).Select((c, i) =>
+                $" {i}{(c.lockImage.gameObject.activeSelf ? "L" : "")}{(c.selectImage.gameObject.activeSelf ? "*" : "")}"));
         }
         if (s.Gift.gameObject.activeSelf)
         {
