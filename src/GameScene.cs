@@ -63,11 +63,11 @@ public class GameScene : SceneCtrl
             mEndAngle += mEndAngle < 0 ? 360 : 0;
             AngleSpeed = mEndAngle - mOriginalAngle;
 
-            // AngleSpeed is this frame's signed step, kept for the release glide. A positive step
-            // above 180 is taken as the shorter turn the other way. From 10 to 350 gives 340,
-            // which becomes -20.
+            // AngleSpeed is this frame's signed step, kept for the release glide. A step beyond
+            // 180 either way is taken as the shorter turn the other way. From 10 to 350 gives 340,
+            // which becomes -20; from 350 to 10 gives -340, which becomes 20.
             AngleSpeed = AngleSpeed % 360;
-            AngleSpeed = AngleSpeed - (AngleSpeed > 180 ? 360 : 0);
+            AngleSpeed = AngleSpeed - (AngleSpeed > 180 ? 360 : 0) + (AngleSpeed < -180 ? 360 : 0);
 
             // The tower follows the finger exactly while it is down. AngleSpeed only matters after
             // PointUp.

@@ -84,6 +84,16 @@ public class GameTests
         float held = s.Ctrl.Cylinder.eulerAngles.y;
         s.Frames(10);
         Assert.Equal(held, s.Ctrl.Cylinder.eulerAngles.y);
+        // Once the glide has run out, a last step across 0 upward, 350 to about 10, glides on upward.
+        s.Frames(10);
+        Turn(s, 350);
+        Input.mousePosition = new Vector3(540, 960, 0);
+        s.Game.PointDown();
+        Input.mousePosition = new Vector3(484, 960, 0);
+        s.Frames(1);
+        s.Game.PointUp();
+        s.Frames(3);
+        Assert.InRange(s.Ctrl.Cylinder.eulerAngles.y, 20, 90);
     }
 
     [Fact]
