@@ -105,9 +105,9 @@ public class Sphere : MonoBehaviour
         Bo_alive = true;
         // The trail is re-enabled after the move to y=4, so the jump does not draw a streak. Skin
         // 0 only.
-        Invoke("A", 0.1f);
+        Invoke("EnableTrail", 0.1f);
     }
-    void A()
+    void EnableTrail()
     {
         if (GameManager.CurrentBall != 0) return;
         SphereSkin.GetComponent<TrailRenderer>().enabled = true;
