@@ -51,9 +51,9 @@ public class GameScene : SceneCtrl
             // Drag distance in UI-camera world units is turned into degrees at 68 per unit. A
             // 0.5-unit drag to the right sets the tower 34 degrees below the angle it had at
             // press.
-            float fmangle = UICamera.ScreenToWorldPoint(Input.mousePosition).x - StartX;
+            float dragDistance = UICamera.ScreenToWorldPoint(Input.mousePosition).x - StartX;
             float mOriginalAngle = GameCtrl.instance.Cylinder.eulerAngles.y;
-            float mEndAngle = StartAngleY - fmangle * 68;
+            float mEndAngle = StartAngleY - dragDistance * 68;
 
             // C# % keeps the sign of the dividend, so -30 % 360 is -30, and adding 360 brings it
             // to 330, inside [0,360).
